@@ -61,7 +61,7 @@ namespace Customization.RulesCheck
                 while(c == ',' && str[pos] == ',') {
                     s += ",";
                     c = readChar();
-                    while((c = readChar()) != ',' && pos < size) {
+                    while(pos < size && (c = readChar()) != ',') {
                         s += c.ToString();
                     }
                 }
