@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace NorviLio
@@ -23,7 +24,9 @@ namespace NorviLio
 
         public event Action<BarCodes> BarCodeEvent;
 
+        private const int WM_KEYDOWN = 0x0100;
         private const int WM_CHAR = 0x0102;
+        private const int VK_RETURN = 0x0D;
         // Longest pause between two keystrokes of one scan, in milliseconds. People type slower.
         private const int MaxInterval = 50;
 
@@ -46,27 +49,30 @@ namespace NorviLio
         /// </summary>
         public bool PreFilterMessage(ref Message m)
         {
-            if (m.Msg != WM_CHAR)
-                return false;
-
-            char c = (char)m.WParam.ToInt32();
-            int now = Environment.TickCount;
-            bool quick = keys.Length > 0 && now - lastTime <= MaxInterval;
-            lastTime = now;
-            if (c == '\r')
+            if (m.Msg == WM_CHAR && m.WParam.ToInt32() >= ' ')
             {
-                BarCodes barCode = new BarCodes { IsValid = quick, BarCode = keys.ToString() };
-                keys.Length = 0;
-                if (BarCodeEvent != null)
-                    BarCodeEvent(barCode);
-            }
-            else
-            {
-                if (!quick)
+                int now = Environment.TickCount;
+                if (now - lastTime > MaxInterval)
                     keys.Length = 0;
-                keys.Append(c);
+                lastTime = now;
+                keys.Append((char)m.WParam.ToInt32());
+            }
+            else if (m.Msg == WM_KEYDOWN && m.WParam.ToInt32() == VK_RETURN)
+            {
+                // Enter is seen as a key, not a character: a form with an AcceptButton takes it
+                // before it becomes one. The characters before it may still wait in the message
+                // queue (Mono posts them after the keys), so the run is ended after them.
+                SynchronizationContext.Current.Post(state => EndRun(), null);
             }
             return false;
+        }
+
+        private void EndRun()
+        {
+            BarCodes barCode = new BarCodes { IsValid = keys.Length > 0 && Environment.TickCount - lastTime <= MaxInterval, BarCode = keys.ToString() };
+            keys.Length = 0;
+            if (BarCodeEvent != null)
+                BarCodeEvent(barCode);
         }
     }
 }
