@@ -69,7 +69,7 @@ namespace NorviLio {
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "Form_Scanner";
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "扫描枪输入";
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.Form_Scanner_FormClosed);
             this.ResumeLayout(false);
