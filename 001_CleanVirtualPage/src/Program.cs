@@ -192,9 +192,11 @@ namespace CleanVirtualPage
                 pSubKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
             }
 
-            // OpenSubKey returns null when the key is absent, and the chained GetValue call then
+            // OpenSubKey returns null when the key is absent, and the GetValue call then
             // throws. A missing value yields an empty string.
-            object registKey = pSubKey.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion").GetValue("EditionSubstring");
+            RegistryKey pKey = pSubKey.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion");
+            object registKey = pKey.GetValue("EditionSubstring");
+            pKey.Close();
             pSubKey.Close();
 
             if (registKey != null)
@@ -217,7 +219,9 @@ namespace CleanVirtualPage
                 pSubKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
             }
 
-            object registKey = pSubKey.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\OEMInformation").GetValue("Model");
+            RegistryKey pKey = pSubKey.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\OEMInformation");
+            object registKey = pKey.GetValue("Model");
+            pKey.Close();
             pSubKey.Close();
 
             if (registKey != null)
