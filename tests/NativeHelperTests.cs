@@ -36,6 +36,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ReplaceFileKeepsTheOldFileWhenTheCopyFails()
+        {
+            File.WriteAllText(@"src\k.txt", "new");
+            File.WriteAllText(@"dst\k.txt", "old");
+            // The copy's target name (here it starts with the source folder's name) is taken by a folder.
+            Directory.CreateDirectory(@"dst\src\k_new.txt");
+            Assert.NotEqual(0, ops.ReplaceFile("src", "k.txt", "dst"));
+            Assert.Equal("old", File.ReadAllText(@"dst\k.txt"));
+        }
+
+        [Fact]
         public void MatchFileFindsTheFirstWholeNameMatchThatCsvOperationOpens()
         {
             Directory.CreateDirectory("pkg");

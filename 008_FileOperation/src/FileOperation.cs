@@ -133,11 +133,16 @@ namespace FileOperation
                 // original in dstPath without touching it until the old file is gone.
                 string tempFileName = Path.GetFileNameWithoutExtension(TempFilePath) + deficator + strExtension;
                 String TempMovedFilePath = srcPath + "\\" + tempFileName;
+                // A name_new copy left by an earlier replace would make File.Move throw.
+                File.Delete(TempMovedFilePath);
                 File.Move(TempFilePath, TempMovedFilePath);
                 // The plain copy is used here, while RemoveFile and CopyFile go through the
                 // privileged one.
                 int retVal = copyFileWithoutPrivilege(srcPath, dstPath, tempFileName);
                 logger.WriteLog("File exists, copy it, return value is {0}", retVal);
+                // Without the copy the old file must stay, so a failed copy ends the replace here.
+                if (retVal == 0)
+                    return -1;
                 String TempDstFilePath = dstPath + "\\" + tempFileName;
                 // Ownership is taken before reading and resetting attributes, since access to a
                 // protected file may be refused until then.
