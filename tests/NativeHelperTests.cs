@@ -81,12 +81,12 @@ namespace Tests
         [Theory]
         [InlineData("HKLM", "REG_SZ", "a value", "a value")]
         [InlineData("hklm", "REG_DWORD", "42", 42)]
-        // Not decimal: TryParse fails and 0 is written.
-        [InlineData("HKEY_LOCAL_MACHINE", "REG_DWORD", "0x10", 0)]
+        // Not decimal: nothing is written.
+        [InlineData("HKEY_LOCAL_MACHINE", "REG_DWORD", "0x10", null)]
         public void SetRegPropertyWritesTheValue(string root, string type, string text, object expected)
         {
-            ops.SetRegProperty(root, @"SOFTWARE\NativeTest\Set", type, text, type);
-            Assert.Equal(expected, Registry.GetValue(Key + @"\Set", type, null));
+            ops.SetRegProperty(root, @"SOFTWARE\NativeTest\Set\" + text, type, text, type);
+            Assert.Equal(expected, Registry.GetValue(Key + @"\Set\" + text, type, null));
         }
 
         [Fact]
@@ -116,7 +116,8 @@ namespace Tests
         [Fact]
         public void CreateRegItemMakesEachLevel()
         {
-            Registry.LocalMachine.CreateSubKey(@"SOFTWARE\NativeTest\Items\One").Close();
+            // A sibling whose name holds the wanted "Two" is not taken for it.
+            Registry.LocalMachine.CreateSubKey(@"SOFTWARE\NativeTest\Items\One\MyTwo").Close();
             ops.CreateRegItem(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\NativeTest\Items", true), @"One\Two\Three");
             Assert.NotNull(Registry.LocalMachine.OpenSubKey(@"SOFTWARE\NativeTest\Items\One\Two\Three"));
         }

@@ -38,9 +38,9 @@ namespace RegOperation
             if (type == "REG_DWORD")
             {
                 UInt32 val;
-                // If parsing fails, val is left at 0 and 0 is written; the value must be decimal
-                // and fit in 32 bits.
-                UInt32.TryParse(value, out val);
+                // The value must be decimal and fit in 32 bits; other text writes nothing.
+                if (!UInt32.TryParse(value, out val))
+                    return;
                 bool ret = UpdateIntegerValueWithPriviledge(Root, Subkey, property, val);
                 Console.WriteLine("return value is {0}", ret);
             }
@@ -49,14 +49,13 @@ namespace RegOperation
         }
 
         /// <summary>
-        /// The check uses LastIndexOf, so it returns true when toCheck appears anywhere inside any
-        /// entry, not only on an exact name match.
+        /// True when an entry is toCheck itself, compared as comp says.
         /// </summary>
         public bool Contain(string[] source, string toCheck, StringComparison comp)
         {
             for (int i = 0; i < source.Length; i++)
             {
-                if (source[i].LastIndexOf(toCheck, comp) >= 0)
+                if (string.Equals(source[i], toCheck, comp))
                     return true;
             }
             return false;
@@ -73,8 +72,6 @@ namespace RegOperation
             // If the Path is Software\\Minetia, it consists ["Software", "Minetia"], the stop condition is to reach the end of ["Software", "Minetia"]
             if (Subkey_name_length > 0)
             {
-                // The match is a substring test, so an existing key such as "MySoftware" also
-                // counts as a match for "Software".
                 if (Contain(rk.GetSubKeyNames(), Subkey_names[0], StringComparison.OrdinalIgnoreCase))
                 {
                     if (Subkey_name_length == 1)
@@ -94,8 +91,7 @@ namespace RegOperation
                 }
                 else
                 {
-                    // CreateSubKey opens the key if it already exists, so this branch is safe to
-                    // reach for a name the substring check missed.
+                    // CreateSubKey opens the key if it already exists.
                     rk = rk.CreateSubKey(Subkey_names[0], RegistryKeyPermissionCheck.ReadWriteSubTree);
                     if (Subkey_name_length > 1)
                     {
@@ -168,9 +164,9 @@ namespace RegOperation
 
             public struct TOKEN_PRIVILEGES
             {
+                public int PrivilegeCount;
                 public RegistryInterop.LUID Luid;
                 public int Attributes;
-                public int PrivilegeCount;
             }
 
             public struct LUID
@@ -180,13 +176,15 @@ namespace RegOperation
             }
 
             [System.Runtime.InteropServices.DllImport("advapi32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
-            public static extern int OpenProcessToken(int ProcessHandle, int DesiredAccess, ref int tokenhandle);
+            public static extern int OpenProcessToken(IntPtr ProcessHandle, int DesiredAccess, ref IntPtr tokenhandle);
             [System.Runtime.InteropServices.DllImport("kernel32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
-            public static extern int GetCurrentProcess();
+            public static extern IntPtr GetCurrentProcess();
+            [System.Runtime.InteropServices.DllImport("kernel32.dll")]
+            public static extern int CloseHandle(IntPtr handle);
             [System.Runtime.InteropServices.DllImport("advapi32.dll", CharSet =System.Runtime.InteropServices.CharSet.Auto)]
             public static extern int LookupPrivilegeValue(string lpsystemname, string lpname, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Struct)] ref RegistryInterop.LUID lpLuid);
             [System.Runtime.InteropServices.DllImport("advapi32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
-            public static extern int AdjustTokenPrivileges(int tokenhandle, int disableprivs,
+            public static extern int AdjustTokenPrivileges(IntPtr tokenhandle, int disableprivs,
                 [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Struct)]
                 ref RegistryInterop.TOKEN_PRIVILEGES Newstate,
                 int bufferlength, int PreivousState, int Returnlength);
@@ -204,7 +202,7 @@ namespace RegOperation
             private static void GetPrivileges()
             {
                 // Get a token for this process.
-                int tokenhandle = 0;
+                IntPtr tokenhandle = IntPtr.Zero;
                 RegistryInterop.TOKEN_PRIVILEGES structure1 = new RegistryInterop.TOKEN_PRIVILEGES();
                 RegistryInterop.TOKEN_PRIVILEGES structure2 = new RegistryInterop.TOKEN_PRIVILEGES();
                 RegistryInterop.LUID lpLuid1 = new RegistryInterop.LUID();
@@ -224,26 +222,27 @@ namespace RegOperation
                 OpenProcessToken(GetCurrentProcess(), 32 | 8, ref tokenhandle);
                 // Restore and backup are enabled one at a time, each with its own single-entry
                 // structure, so PrivilegeCount stays 1 for both calls.
-                AdjustTokenPrivileges(tokenhandle, 0, ref structure1, 1024, 0, 0);
-                AdjustTokenPrivileges(tokenhandle, 0, ref structure2, 1024, 0, 0);
+                int ret1 = AdjustTokenPrivileges(tokenhandle, 0, ref structure1, 1024, 0, 0);
+                int ret2 = AdjustTokenPrivileges(tokenhandle, 0, ref structure2, 1024, 0, 0);
+                CloseHandle(tokenhandle);
 
-                // The flag is set whatever the native calls returned, so later Load and Unload
-                // calls never retry the adjustment.
-                gotPrivileges = true;
+                // The flag is set only when both adjustments succeeded, so a failure is retried
+                // by the next Load or Unload.
+                gotPrivileges = ret1 != 0 && ret2 != 0;
             }
 
             /// <summary>
             /// Mounts the hive file under HKEY_USERS\Test and returns the subkey name, so callers
-            /// can open HKEY_USERS plus that name to reach the loaded data.
+            /// can open HKEY_USERS plus that name to reach the loaded data; null when it fails.
             /// </summary>
             public static string Load(string file)
             {
                 if (!gotPrivileges)
                     GetPrivileges();
 
-                // The result code is not checked, so the returned name is the same whether or not
-                // the mount succeeded.
-                RegistryInterop.RegLoadKey(RegistryInterop.HKEY_USERS, RegistryInterop.HIVE_SUBKEY, file);
+                // A failed mount gives null instead of the name.
+                if (RegistryInterop.RegLoadKey(RegistryInterop.HKEY_USERS, RegistryInterop.HIVE_SUBKEY, file) != 0)
+                    return null;
 
                 return RegistryInterop.HIVE_SUBKEY;
             }
