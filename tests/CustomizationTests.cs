@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading.Tasks;
 using Customization;
 using Customization.RulesCheck;
 using Microsoft.Win32;
@@ -18,10 +19,10 @@ namespace Tests
             return Directory.CreateDirectory(Path.Combine(Dir, name)).FullName;
         }
 
-        /// <summary>Writes an executable shell script that records its arguments in file.</summary>
-        static string Recorder(string path, string file)
+        /// <summary>Writes an executable shell script that runs first, then records its arguments in file.</summary>
+        static string Recorder(string path, string file, string first = "")
         {
-            File.WriteAllText(path, "#!/bin/sh\necho \"$*\" > '" + file + "'\n");
+            File.WriteAllText(path, "#!/bin/sh\n" + first + "echo \"$*\" > '" + file + "'\n");
             Process.Start("chmod", "+x " + path).WaitForExit();
             return path;
         }
@@ -63,8 +64,9 @@ namespace Tests
         {
             Environment.SetEnvironmentVariable("PATH", Stubs + ":" + Environment.GetEnvironmentVariable("PATH"));
             string args = Path.Combine(Dir, "batch-args");
-            string batch = Recorder(Path.Combine(Folder("batch"), "run.bat"), args);
-            new GaldelioInstaller().RunBatchFile(batch, "-n {0} /q{1}", "pkg", 2);
+            // A megabyte of output first, which the installer must not block on.
+            string batch = Recorder(Path.Combine(Folder("batch"), "run.bat"), args, "head -c 1000000 /dev/zero\n");
+            Assert.True(Task.Run(() => new GaldelioInstaller().RunBatchFile(batch, "-n {0} /q{1}", "pkg", 2)).Wait(60000));
             Assert.Equal("-n pkg /q2\n", File.ReadAllText(args));
         }
 
@@ -107,12 +109,15 @@ namespace Tests
             Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Rules\Many\plain").Close();
             Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Rules\Many\a,b").Close();
             Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Rules\One\x,y").SetValue("v,1", "z");
+            // The helper's list then ends in a doubled comma.
+            Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Rules\End").SetValue("e,", "z");
             Assert.True(Check(new RuleRegKeyExistsCheck("HKLM", @"SOFTWARE\Rules\Many\a,b", true)));
             Assert.True(Check(new RuleRegKeyExistsCheck("HKLM", @"SOFTWARE\Rules\Many\plain", true)));
             Assert.True(Check(new RuleRegKeyExistsCheck("HKLM", @"SOFTWARE\Rules\One\x,y", true)));
             Assert.False(Check(new RuleRegKeyExistsCheck("HKLM", @"SOFTWARE\Rules\One\x", true)));
             Assert.True(Check(new RuleRegValueExistsCheck("HKEY_LOCAL_MACHINE", @"SOFTWARE\Rules\One\x,y", "v,1", "REG_SZ", true)));
             Assert.True(Check(new RuleRegValueExistsCheck("HKEY_LOCAL_MACHINE", @"SOFTWARE\Rules\One\x,y", "v", "REG_SZ", false)));
+            Assert.True(Check(new RuleRegValueExistsCheck("HKLM", @"SOFTWARE\Rules\End", "e,", "REG_SZ", true)));
         }
 
         [Fact]

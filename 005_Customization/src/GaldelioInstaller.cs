@@ -164,8 +164,8 @@ namespace Customization
             // Sysnative reaches the 64-bit System32 from a 32-bit process. In a 64-bit process the
             // path does not exist and Start throws.
             process1.StartInfo.FileName = "C:\\Windows\\Sysnative\\lpksetup.exe";
-            // The path is not quoted, so a curLoc containing spaces splits the /p argument.
-            process1.StartInfo.Arguments = "/i en-us /s /p " + curLoc + UpdateContentPackageName + "\\Others ";
+            // The path is quoted, so a curLoc containing spaces stays one /p argument.
+            process1.StartInfo.Arguments = "/i en-us /s /p \"" + curLoc + UpdateContentPackageName + "\\Others\" ";
             process1.Start();
             process1.WaitForExit();
         }
@@ -209,27 +209,22 @@ namespace Customization
         }
 
         /// <summary>
-        /// Rebuilds C:\Recovery\OEM from image 1 of &lt;targetdir&gt;OEM.wim. It clears the old
-        /// folder first, mounts the image, copies it across with xcopy, unmounts it, then restores
+        /// Rebuilds C:\Recovery\OEM from image 1 of &lt;targetdir&gt;OEM.wim. It mounts the image,
+        /// clears the old folder, copies the image across with xcopy, unmounts it, then restores
         /// diskpart.txt.
         /// </summary>
         private void TorritixTestPath2()
         {
-            if (Directory.Exists("C:\\Recovery\\OEM"))
-            {
-                TorritixTestPath1();
-            }
-
             LOG log = new LOG();
 
             curLoc = Context.Parameters["targetdir"].ToString();
             // Drops the trailing backslash so that "C:\Pkg\" becomes "C:\Pkg", giving
-            // C:\PkgOEM.wim and the mount folder C:\PkgOEM. This assumes targetdir ends in a
+            // C:\Pkg\OEM.wim and the mount folder C:\Pkg\OEM. This assumes targetdir ends in a
             // separator, and an empty value throws.
             curLoc = curLoc.Substring(0, curLoc.Length - 1);
             UpdateContentPackageName = "OEM";
-            string wimFile = curLoc + UpdateContentPackageName + ".wim";
-            string tmpPath = curLoc + UpdateContentPackageName;
+            string wimFile = curLoc + "\\" + UpdateContentPackageName + ".wim";
+            string tmpPath = curLoc + "\\" + UpdateContentPackageName;
 
             log.WriteLog("curLoc is {0}", curLoc);
             log.WriteLog("extractFile is {0}", wimFile);
@@ -243,8 +238,16 @@ namespace Customization
             }
             Directory.CreateDirectory(tmpPath);
 
-            // A failed mount is only logged. The xcopy still runs, against an empty folder.
-            MountWim(wimFile, tmpPath);
+            // A failed mount ends the rebuild before the old folder is cleared.
+            if (!MountWim(wimFile, tmpPath))
+            {
+                return;
+            }
+
+            if (Directory.Exists("C:\\Recovery\\OEM"))
+            {
+                TorritixTestPath1();
+            }
 
 
             XCopy(tmpPath, @"C:\Recovery\" + UpdateContentPackageName + "\\");
@@ -263,7 +266,7 @@ namespace Customization
         }
 
 
-        private void MountWim(string wimPath, string dst)
+        private bool MountWim(string wimPath, string dst)
         {
             LOG log = new LOG();
             // Uses image index 1 with a null temp path, which gives a read-only mount.
@@ -273,6 +276,7 @@ namespace Customization
                 int err = Marshal.GetLastWin32Error();
                 log.WriteLog("mount wim failed. err: " + err);
             }
+            return mount;
         }
 
 
@@ -424,73 +428,78 @@ namespace Customization
                 return;
             }
 
-            if (Regex.IsMatch(CsvFilePath, @"\.csv\.en$"))
+            try
             {
-                BaseDecode myBase = new BaseDecode(CsvFilePath);
-                myBase.Base64Decode();
-
-                csv = new CsvOperation(new MemoryStream(myBase.GetOutContent()), hasHeadLine, ',');
-            }
-            else if (Regex.IsMatch(CsvFilePath, @"\.csv$"))
-            {
-                csv = new CsvOperation(CsvFilePath, hasHeadLine, ',');
-            }
-
-            String fileName = "";
-            String filePath = "";
-            String fileSrcLoc = "";
-            String fileDstLoc = "";
-            String operation = "";
-
-            // Resolves to the drive only, for example "C:", so Path in the CSV must begin with a
-            // backslash.
-            String systemDrive = System.Environment.ExpandEnvironmentVariables("%SystemDrive%");
-
-            //3, start file handling of CSV ref to the next line
-            while (csv.HasNext())
-            {
-                CsvRow row = new CsvRow();
-                int ret = csv.GetNextLine(row);
-                if (ret == 1)
+                if (Regex.IsMatch(CsvFilePath, @"\.csv\.en$"))
                 {
-                    if (hasHeadLine & firstFlage)
+                    BaseDecode myBase = new BaseDecode(CsvFilePath);
+                    myBase.Base64Decode();
+
+                    csv = new CsvOperation(new MemoryStream(myBase.GetOutContent()), hasHeadLine, ',');
+                }
+                else if (Regex.IsMatch(CsvFilePath, @"\.csv$"))
+                {
+                    csv = new CsvOperation(CsvFilePath, hasHeadLine, ',');
+                }
+
+                String fileName = "";
+                String filePath = "";
+                String fileSrcLoc = "";
+                String fileDstLoc = "";
+                String operation = "";
+
+                // Resolves to the drive only, for example "C:", so Path in the CSV must begin with a
+                // backslash.
+                String systemDrive = System.Environment.ExpandEnvironmentVariables("%SystemDrive%");
+
+                //3, start file handling of CSV ref to the next line
+                while (csv.HasNext())
+                {
+                    CsvRow row = new CsvRow();
+                    int ret = csv.GetNextLine(row);
+                    if (ret == 1)
                     {
-                        firstFlage = false;
-                        continue;
-                    }
+                        if (hasHeadLine & firstFlage)
+                        {
+                            firstFlage = false;
+                            continue;
+                        }
 
-                    //obtain each element of this line
-                    FileCsvOper csvRow = new FileCsvOper(row);
+                        //obtain each element of this line
+                        FileCsvOper csvRow = new FileCsvOper(row);
 
-                    filePath = csvRow.getPath();
+                        filePath = csvRow.getPath();
 
-                    fileSrcLoc = curLoc + UpdateContentPackageName + @"\Files" + filePath;
-                    fileDstLoc = systemDrive + filePath;
-                    fileName = csvRow.getFileName();
-                    operation = csvRow.getOperation();
+                        fileSrcLoc = curLoc + UpdateContentPackageName + @"\Files" + filePath;
+                        fileDstLoc = systemDrive + filePath;
+                        fileName = csvRow.getFileName();
+                        operation = csvRow.getOperation();
 
-                    myLog.WriteLog("File CSV file line number is {0}", csv.GetCurLineNum());
-                    myLog.WriteLog("  ++Filename is {0}, src location is {1}, dst location is {2}, Operation is {3}",
-                        fileName, fileSrcLoc, fileDstLoc, operation);
+                        myLog.WriteLog("File CSV file line number is {0}", csv.GetCurLineNum());
+                        myLog.WriteLog("  ++Filename is {0}, src location is {1}, dst location is {2}, Operation is {3}",
+                            fileName, fileSrcLoc, fileDstLoc, operation);
 
-                    //handle the file opreation: Add / Delete
-                    if (operation == "+")
-                    {
-                        myFileOpe.CopyFile(fileSrcLoc, fileName, fileDstLoc);
-                    }
-                    else if (operation == "-")
-                    {
-                        myFileOpe.RemoveFile(fileDstLoc, fileName);
-                    }
-                    else if (operation == "*")
-                    {
-                        myFileOpe.ReplaceFile(fileSrcLoc, fileName, fileDstLoc);
+                        //handle the file opreation: Add / Delete
+                        if (operation == "+")
+                        {
+                            myFileOpe.CopyFile(fileSrcLoc, fileName, fileDstLoc);
+                        }
+                        else if (operation == "-")
+                        {
+                            myFileOpe.RemoveFile(fileDstLoc, fileName);
+                        }
+                        else if (operation == "*")
+                        {
+                            myFileOpe.ReplaceFile(fileSrcLoc, fileName, fileDstLoc);
+                        }
                     }
                 }
             }
-            // Restores redirection for this thread. An exception inside the loop skips this call
-            // and leaves redirection disabled.
-            Wow64RevertWow64FsRedirection(IntPtr_OLD);
+            finally
+            {
+                // Restores redirection for this thread, also when the loop throws.
+                Wow64RevertWow64FsRedirection(IntPtr_OLD);
+            }
         }
 
         /// <summary>
@@ -556,8 +565,8 @@ namespace Customization
         {
             LOG myLog = new LOG();
             myLog.WriteLog("Start LGPO operation\n");
-            // LGPO /t applies a text policy file. The file path is not quoted, so spaces in curLoc
-            // break the argument.
+            // LGPO /t applies a text policy file. The file path is quoted, so spaces in curLoc
+            // keep it one argument.
             string lgpoLoc = curLoc + UpdateContentPackageName + "\\GroupPolicy\\LGPO.exe";
             
             string optionT = " /t";
@@ -565,9 +574,9 @@ namespace Customization
             string txtLoc = curLoc + UpdateContentPackageName + LGPO_TXT;
 
             myLog.WriteLog("lgpo executables' location: {0}, arguments: {1}"
-                , lgpoLoc, optionT + " " + txtLoc);
+                , lgpoLoc, optionT + " \"" + txtLoc + "\"");
 
-            RunCommand(lgpoLoc, optionT + " " + txtLoc);
+            RunCommand(lgpoLoc, optionT + " \"" + txtLoc + "\"");
 
         }
 
@@ -670,7 +679,7 @@ namespace Customization
 
         /// <summary>
         /// format and args are combined with string.Format, so literal braces in format must be
-        /// doubled. "&amp;exit" closes cmd after the batch. All exceptions are swallowed.
+        /// doubled. "&amp;exit" closes cmd after the batch. An exception is logged, not thrown.
         /// </summary>
         public void RunBatchFile(string path, string format, params object[] args)
         {
@@ -686,16 +695,21 @@ namespace Customization
                 p.StartInfo.RedirectStandardError = true;
                 p.StartInfo.CreateNoWindow = true;
                 p.Start();
+                // Both outputs are drained as they come, so a batch that writes a lot never blocks.
+                p.BeginOutputReadLine();
+                p.BeginErrorReadLine();
                 string argString = string.Format(format, args);
                 argString = string.Format("\"{0}\" {1} {2}", path, argString, "&exit");
-                // WaitForExit returns only after cmd reads "exit". Redirected stdout and stderr
-                // are never read, so a lot of output can fill the pipe and block.
+                // WaitForExit returns only after cmd reads "exit".
                 p.StandardInput.WriteLine(argString);
                 p.StandardInput.AutoFlush = true;
                 p.WaitForExit();
                 myLog.WriteLog("excution command line is: {0}", argString);
             }
-            catch { }
+            catch (Exception ex)
+            {
+                new LOG().WriteLog("RunBatchFile failed: {0}", ex.Message);
+            }
 
         
         }

@@ -1,5 +1,6 @@
 // Stand-in for Microsoft.Management.Infrastructure (CIM sessions and instances), whose runtime is
 // Windows' WMI service. There is no WMI here, so every query answers with no instances.
+using System;
 using System.Collections.Generic;
 
 namespace Microsoft.Management.Infrastructure
@@ -8,7 +9,7 @@ namespace Microsoft.Management.Infrastructure
     {
     }
 
-    public class CimSession
+    public class CimSession : IDisposable
     {
         public static CimSession Create(string computerName)
         {
@@ -18,6 +19,10 @@ namespace Microsoft.Management.Infrastructure
         public IEnumerable<CimInstance> QueryInstances(string namespaceName, string queryDialect, string queryExpression)
         {
             return new List<CimInstance>();
+        }
+
+        public void Dispose()
+        {
         }
     }
 }

@@ -58,14 +58,14 @@ namespace Customization.RulesCheck
                 }
                 // Each ",," pair adds one comma to s, skips the second comma, then keeps reading
                 // the same item up to the next comma.
-                while(c == ',' && str[pos] == ',') {
+                while(c == ',' && pos < size && str[pos] == ',') {
                     s += ",";
                     c = readChar();
                     while(pos < size && (c = readChar()) != ',') {
                         s += c.ToString();
                     }
                 }
-                if (c == ',' && str[pos] != ',') {
+                if (c == ',' && (pos == size || str[pos] != ',')) {
                     astr.Add(s);
                 }
                 else {
@@ -204,14 +204,17 @@ namespace Customization.RulesCheck
         {
 
             // A null computer name opens a session on the local machine.
-            CimSession session = CimSession.Create(null);
-            IEnumerable<CimInstance> result = session.QueryInstances(this.wmiQuery.wnamespace, "WQL", this.wmiQuery.wqlquery);
-            // Counting runs the query and enumerates every result. Only whether any instance came
-            // back matters.
-            int count = Enumerable.Count<CimInstance>(result);
+            int count;
+            using (CimSession session = CimSession.Create(null))
+            {
+                IEnumerable<CimInstance> result = session.QueryInstances(this.wmiQuery.wnamespace, "WQL", this.wmiQuery.wqlquery);
+                // Counting runs the query and enumerates every result. Only whether any instance came
+                // back matters.
+                count = Enumerable.Count<CimInstance>(result);
+            }
             // Passes when "has results" equals expect, so expect false passes on an empty result.
             this.SetCheckResult((count > 0) == this.wmiQuery.expect);
-            if (count == 0)
+            if (!this.GetCheckResult())
             {
                 this.SetChekcResultMsg(this.wmiQuery.wqlquery + " does not meet the requirement!");
             }
