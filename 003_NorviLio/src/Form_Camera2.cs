@@ -98,8 +98,10 @@ namespace NorviLio {
                                 Graphics g = Graphics.FromImage(bmp);
                                 Point pt = this.PointToScreen(pictureBox_video.Location);
                                 g.CopyFromScreen(pt, new Point(0, 0), new Size(pictureBox_video.Width, pictureBox_video.Height));
+                                g.Dispose();
 
                                 Result result = new BarcodeReader().Decode(bmp);
+                                bmp.Dispose();
                                 // A key is 10 groups of 10 characters joined by 9 dashes: 10 × 10
                                 // + 9 = 109.
                                 if (result != null && result.Text.Length == 109) {
