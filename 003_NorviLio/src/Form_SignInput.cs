@@ -188,6 +188,7 @@ namespace NorviLio
                     }
                     else
                     {
+                        button_OK.Enabled = false;
                         // 激活码不合法，标出
                         if (!KeyVerifier.IsValidKey(Key1, 10, 1))
                         {
