@@ -908,13 +908,14 @@ namespace NorviLio
                         int pos = maskedTextBox_Key1.SelectionStart;
                         if (pos > maskedTextBox_Key1.Text.Length)
                             pos = maskedTextBox_Key1.Text.Length;
-                        else
+                        else if (Key.Length >= 10 - pos)
                             maskedTextBox_Key1.Text = maskedTextBox_Key1.Text.Substring(0, pos);
                         // The caret position decides the split. Text before the caret is kept, and
                         // the box is topped up to ten. Example: caret at 3 in part one, 98 pasted
                         // characters. Part one gets 3 + 7, part two gets characters 7–16, and part
                         // ten gets 87–96. If the clipboard holds fewer than 10 - pos characters,
-                        // Substring throws, and the empty catch drops the rest of the paste.
+                        // the box keeps its text, Substring throws, and the empty catch drops the
+                        // paste.
                         maskedTextBox_Key1.Text += Key.Substring(0, 10 - pos);
                         PasteActiveKey(maskedTextBox_Key2, Key, 10 - pos);
                         PasteActiveKey(maskedTextBox_Key3, Key, 20 - pos);
@@ -949,7 +950,7 @@ namespace NorviLio
                         int pos = maskedTextBox_Key2.SelectionStart;
                         if (pos > maskedTextBox_Key2.Text.Length)
                             pos = maskedTextBox_Key2.Text.Length;
-                        else
+                        else if (Key.Length >= 10 - pos)
                             maskedTextBox_Key2.Text = maskedTextBox_Key2.Text.Substring(0, pos);
                         maskedTextBox_Key2.Text += Key.Substring(0, 10 - pos);
                         PasteActiveKey(maskedTextBox_Key3, Key, 10 - pos);
@@ -980,7 +981,7 @@ namespace NorviLio
                         int pos = maskedTextBox_Key3.SelectionStart;
                         if (pos > maskedTextBox_Key3.Text.Length)
                             pos = maskedTextBox_Key3.Text.Length;
-                        else
+                        else if (Key.Length >= 10 - pos)
                             maskedTextBox_Key3.Text = maskedTextBox_Key3.Text.Substring(0, pos);
                         maskedTextBox_Key3.Text += Key.Substring(0, 10 - pos);
                         PasteActiveKey(maskedTextBox_Key4, Key, 10 - pos);
@@ -1011,7 +1012,7 @@ namespace NorviLio
                         int pos = maskedTextBox_Key4.SelectionStart;
                         if (pos > maskedTextBox_Key4.Text.Length)
                             pos = maskedTextBox_Key4.Text.Length;
-                        else
+                        else if (Key.Length >= 10 - pos)
                             maskedTextBox_Key4.Text = maskedTextBox_Key4.Text.Substring(0, pos);
                         maskedTextBox_Key4.Text += Key.Substring(0, 10 - pos);
                         PasteActiveKey(maskedTextBox_Key5, Key, 10 - pos);
@@ -1040,7 +1041,7 @@ namespace NorviLio
                         int pos = maskedTextBox_Key5.SelectionStart;
                         if (pos > maskedTextBox_Key5.Text.Length)
                             pos = maskedTextBox_Key5.Text.Length;
-                        else
+                        else if (Key.Length >= 10 - pos)
                             maskedTextBox_Key5.Text = maskedTextBox_Key5.Text.Substring(0, pos);
                         maskedTextBox_Key5.Text += Key.Substring(0, 10 - pos);
                         PasteActiveKey(maskedTextBox_Key6, Key, 10 - pos);
@@ -1069,7 +1070,7 @@ namespace NorviLio
                         int pos = maskedTextBox_Key6.SelectionStart;
                         if (pos > maskedTextBox_Key6.Text.Length)
                             pos = maskedTextBox_Key6.Text.Length;
-                        else
+                        else if (Key.Length >= 10 - pos)
                             maskedTextBox_Key6.Text = maskedTextBox_Key6.Text.Substring(0, pos);
                         maskedTextBox_Key6.Text += Key.Substring(0, 10 - pos);
                         PasteActiveKey(maskedTextBox_Key7, Key, 10 - pos);
@@ -1096,7 +1097,7 @@ namespace NorviLio
                         int pos = maskedTextBox_Key7.SelectionStart;
                         if (pos > maskedTextBox_Key7.Text.Length)
                             pos = maskedTextBox_Key7.Text.Length;
-                        else
+                        else if (Key.Length >= 10 - pos)
                             maskedTextBox_Key7.Text = maskedTextBox_Key7.Text.Substring(0, pos);
                         maskedTextBox_Key7.Text += Key.Substring(0, 10 - pos);
                         PasteActiveKey(maskedTextBox_Key8, Key, 10 - pos);
@@ -1122,7 +1123,7 @@ namespace NorviLio
                         int pos = maskedTextBox_Key8.SelectionStart;
                         if (pos > maskedTextBox_Key8.Text.Length)
                             pos = maskedTextBox_Key8.Text.Length;
-                        else
+                        else if (Key.Length >= 10 - pos)
                             maskedTextBox_Key8.Text = maskedTextBox_Key8.Text.Substring(0, pos);
                         maskedTextBox_Key8.Text += Key.Substring(0, 10 - pos);
                         PasteActiveKey(maskedTextBox_Key9, Key, 10 - pos);
@@ -1147,7 +1148,7 @@ namespace NorviLio
                         int pos = maskedTextBox_Key9.SelectionStart;
                         if (pos > maskedTextBox_Key9.Text.Length)
                             pos = maskedTextBox_Key9.Text.Length;
-                        else
+                        else if (Key.Length >= 10 - pos)
                             maskedTextBox_Key9.Text = maskedTextBox_Key9.Text.Substring(0, pos);
                         maskedTextBox_Key9.Text += Key.Substring(0, 10 - pos);
                         PasteActiveKey(maskedTextBox_Key10, Key, 10 - pos);
@@ -1171,7 +1172,7 @@ namespace NorviLio
                         int pos = maskedTextBox_Key10.SelectionStart;
                         if (pos > maskedTextBox_Key10.Text.Length)
                             pos = maskedTextBox_Key10.Text.Length;
-                        else
+                        else if (Key.Length >= 10 - pos)
                             maskedTextBox_Key10.Text = maskedTextBox_Key10.Text.Substring(0, pos);
                         // Part ten has no box after it, so anything past its first 10 - pos
                         // characters is dropped.
