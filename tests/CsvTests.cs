@@ -39,6 +39,32 @@ namespace Tests
             Assert.Equal(1, csv.GetCurLineNum());
         }
 
+        [Fact]
+        public void LastRowKeepsItsLastCharacterAndQuotedEndsLoseTheirQuotes()
+        {
+            Assert.Equal("abc", Row("abc").GetElem(0).ToString());
+            Assert.Equal("a", Row("a").GetElem(0).ToString());
+            Assert.Equal("b", Row("a,\"b\"\r\n").GetElem(1).ToString());
+        }
+
+        [Fact]
+        public void LineCountAfterARowLeavesTheNextRow()
+        {
+            CsvOperation csv = new CsvOperation(new MemoryStream(Encoding.UTF8.GetBytes("h\nx,y\nz,w\n")), true);
+            Next(csv, 1);
+            Assert.Equal(3, csv.GetTotalLineNum());
+            Assert.Equal("y", Next(csv, 1).GetElem(1).ToString());
+        }
+
+        [Fact]
+        public void LittleEndianUtf16MarkIsFoundWhateverTheFirstCharacter()
+        {
+            string file = Path.Combine(Dir, "le.csv");
+            File.WriteAllBytes(file, new byte[] { 0xFF, 0xFE, 0x42, 0x00 });
+            object type = typeof(CsvRow).Assembly.GetType("CSV.EncodingType").GetMethod("GetType", new[] { typeof(string) }).Invoke(null, new object[] { file });
+            Assert.Equal(Encoding.Unicode, type);
+        }
+
         static CsvRow Row(string line)
         {
             return Next(new CsvOperation(new MemoryStream(Encoding.UTF8.GetBytes(line)), false), 1);

@@ -116,11 +116,11 @@ namespace CSV
                 isendInquote = sreader.EndOfStream;
                 if (isendInquote)
                 {
-                    // Once the reader hits end of stream while a row already holds fields, the
-                    // base stream is seeked to one byte before its end, one time per call. The
-                    // StreamReader keeps its own buffer, so the seek only changes what EndOfStream
-                    // reports here.
-                    if (isFirst && csvRow.GetElemsNum() > 0)
+                    // Once the reader hits end of stream while a row already holds fields, or on a
+                    // last character that is not a line end, the base stream is seeked to one byte
+                    // before its end, one time per call. The StreamReader keeps its own buffer, so the
+                    // seek only changes what EndOfStream reports here.
+                    if (isFirst && (csvRow.GetElemsNum() > 0 || (ch != '\n' && ch != -1)))
                     {
                         sreader.BaseStream.Seek(-1, SeekOrigin.End);
                         isendInquote = sreader.EndOfStream;
@@ -128,7 +128,7 @@ namespace CSV
                     }
                     // If nothing has been collected for the field or the row at end of stream, the
                     // row is cleared and 0 is returned. Callers treat 0 as "no more rows".
-                    if (elemLen == 0 && csvRow.GetElemsNum() == 0)
+                    if (isendInquote && elemLen == 0 && csvRow.GetElemsNum() == 0)
                     {
                         csvRow.Clear();
                         return 0;
@@ -169,7 +169,6 @@ namespace CSV
                     // handled by the '\n' branch.
                     if (ch == '\r' && !inquote)
                     {
-                        setflag = false;
                         continue;
                     }
                     // At end of stream the current field is pushed and the row ends, whatever the
@@ -227,11 +226,12 @@ namespace CSV
         public int GetTotalLineNum()
         {
             // The current position is saved and restored so that counting lines does not move the
-            // read position of the base stream. The reader's own buffer is not reset by this.
+            // read position of the base stream. The count reads through a reader of its own, so the
+            // buffer of the row reader is left as it is.
             long ch = sreader.BaseStream.Position;
             sreader.BaseStream.Seek(0, SeekOrigin.Begin);
             string str;
-            str = sreader.ReadToEnd();
+            str = new StreamReader(istream, Encoding.UTF8, true, 1024, true).ReadToEnd();
             int con = istream.Length == 0 ? 0 : 1;
             sreader.BaseStream.Seek(ch, SeekOrigin.Begin);
 
@@ -405,17 +405,16 @@ namespace CSV
             // fails, i stays 0, and no bytes are read.
             int.TryParse(fs.Length.ToString(), out i);
             byte[] ss = r.ReadBytes(i);
-            // The byte checks index ss[0..2] directly, so a file shorter than 3 bytes that fails
-            // IsUTF8Bytes throws an index error.
-            if (IsUTF8Bytes(ss) || (ss[0] == 0xEF && ss[1] == 0xBB && ss[2] == 0xBF))
+            // The byte checks look at ss[0..2] only where the file has that many bytes.
+            if (IsUTF8Bytes(ss) || (ss.Length > 2 && ss[0] == 0xEF && ss[1] == 0xBB && ss[2] == 0xBF))
             {
                 reVal = Encoding.UTF8;
             }
-            else if (ss[0] == 0xFE && ss[1] == 0xFF && ss[2] == 0x00)
+            else if (ss.Length > 1 && ss[0] == 0xFE && ss[1] == 0xFF)
             {
                 reVal = Encoding.BigEndianUnicode;
             }
-            else if (ss[0] == 0xFF && ss[1] == 0xFE && ss[2] == 0x41)
+            else if (ss.Length > 1 && ss[0] == 0xFF && ss[1] == 0xFE)
             {
                 reVal = Encoding.Unicode;
             }
@@ -461,11 +460,10 @@ namespace CSV
                     charByteCounter--;
                 }
             }
-            // Data that ends partway through a multi-byte sequence throws instead of returning
-            // false.
+            // Data that ends partway through a multi-byte sequence is not UTF-8.
             if (charByteCounter > 1)
             {
-                throw new Exception("非预期的byte格式");
+                return false;
             }
             return true;
         }
