@@ -142,15 +142,11 @@ namespace CleanVirtualPage
 
             if (rg.Match(BuildNumber).Success)
             {
-                int year = 0;
-                int month = 0;
-                int day = 0;
+                int month = Int32.Parse(BuildNumber.Substring(0, 2));
+                int day = Int32.Parse(BuildNumber.Substring(2, 2));
+                int year = Int32.Parse(BuildNumber.Substring(4, 2)) + 2000;
 
-                year = Int32.Parse(BuildNumber.Substring(0, 2));
-                month = Int32.Parse(BuildNumber.Substring(2, 2));
-                day = Int32.Parse(BuildNumber.Substring(4, 2)) + 2000;
-
-                return new DateTime(day, year, month);
+                return new DateTime(year, month, day);
             }
             else
             {
@@ -180,28 +176,28 @@ namespace CleanVirtualPage
 
         private static String GetGSKUVersion()
         {
-            RegistryKey pSubKey;
+            RegistryKey baseKey;
             // Picks the view from the OS bitness, so a 32-bit process still reads the 64-bit hive
             // instead of the redirected one.
             if (Environment.Is64BitOperatingSystem)
             {
-                pSubKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
+                baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
             }
             else
             {
-                pSubKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
+                baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
             }
 
             // OpenSubKey returns null when the key is absent, and the GetValue call then
             // throws. A missing value yields an empty string.
-            RegistryKey pKey = pSubKey.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion");
-            object registKey = pKey.GetValue("EditionSubstring");
-            pKey.Close();
-            pSubKey.Close();
+            RegistryKey subKey = baseKey.OpenSubKey("Software\\Microsoft\\Windows NT\\CurrentVersion");
+            object value = subKey.GetValue("EditionSubstring");
+            subKey.Close();
+            baseKey.Close();
 
-            if (registKey != null)
+            if (value != null)
             {
-                return registKey.ToString();
+                return value.ToString();
             }
 
             return "";
@@ -209,24 +205,24 @@ namespace CleanVirtualPage
 
         private static String Get0428Version()
         {
-            RegistryKey pSubKey;
+            RegistryKey baseKey;
             if (Environment.Is64BitOperatingSystem)
             {
-                pSubKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
+                baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
             }
             else
             {
-                pSubKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
+                baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
             }
 
-            RegistryKey pKey = pSubKey.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\OEMInformation");
-            object registKey = pKey.GetValue("Model");
-            pKey.Close();
-            pSubKey.Close();
+            RegistryKey subKey = baseKey.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\OEMInformation");
+            object value = subKey.GetValue("Model");
+            subKey.Close();
+            baseKey.Close();
 
-            if (registKey != null)
+            if (value != null)
             {
-                return registKey.ToString();
+                return value.ToString();
             }
 
             return "";
@@ -285,17 +281,17 @@ namespace CleanVirtualPage
         /// </summary>
         private static GSKUVersion ParseGSKUVersion(String vstr)
         {
-            Regex partten0 = new Regex(@"(?<=神州网信政府版\(V)[0-9]+");
+            Regex pattern0 = new Regex(@"(?<=神州网信政府版\(V)[0-9]+");
             // The hyphen is optional here, so a letter directly after the major digits is also
             // taken as the branch.
-            Regex partten1 = new Regex(@"(?<=神州网信政府版\(V[0-9]+(\-)?)[a-zA-Z]");
-            Regex partten2 = new Regex(@"(?<=神州网信政府版\(V[0-9]+(\-[a-zA-Z])?\.)[0-9]+");
-            Regex partten3 = new Regex(@"(?<=神州网信政府版\(V[0-9]+(\-[a-zA-Z])?\.[0-9]+\.)[0-9]+");
+            Regex pattern1 = new Regex(@"(?<=神州网信政府版\(V[0-9]+(\-)?)[a-zA-Z]");
+            Regex pattern2 = new Regex(@"(?<=神州网信政府版\(V[0-9]+(\-[a-zA-Z])?\.)[0-9]+");
+            Regex pattern3 = new Regex(@"(?<=神州网信政府版\(V[0-9]+(\-[a-zA-Z])?\.[0-9]+\.)[0-9]+");
 
-            Match mt0 = partten0.Match(vstr);
-            Match mt1 = partten1.Match(vstr);
-            Match mt2 = partten2.Match(vstr);
-            Match mt3 = partten3.Match(vstr);
+            Match mt0 = pattern0.Match(vstr);
+            Match mt1 = pattern1.Match(vstr);
+            Match mt2 = pattern2.Match(vstr);
+            Match mt3 = pattern3.Match(vstr);
 
             if (mt0.Success && mt1.Success && mt2.Success && mt3.Success)
             {
