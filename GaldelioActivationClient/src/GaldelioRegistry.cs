@@ -169,8 +169,8 @@ namespace Galdelio.Activation.Client
                 // The first 32 bytes are the stored hash and the rest is the marker. A blob
                 // shorter than 32 bytes gives a short hash that fails the length check in
                 // CompareArray, so the method returns null.
-                byte[] hash = System.Linq.Enumerable.ToArray<byte>(System.Linq.Enumerable.Take<byte>(buffer, 32));
-                byte[] array = System.Linq.Enumerable.ToArray<byte>(System.Linq.Enumerable.Skip<byte>(buffer, 32));
+                byte[] hash = buffer.Take(32).ToArray();
+                byte[] array = buffer.Skip(32).ToArray();
                 using (SHA256 sha = SHA256.Create())
                 {
                     byte[] hash2 = sha.ComputeHash(array);
@@ -200,8 +200,8 @@ namespace Galdelio.Activation.Client
                 byte[] buffer = (byte[])Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\GALDELIO\\Active", "UnsignedDeviceMarker", null);
                 if (buffer.Length == 0)
                     return false;
-                byte[] hash = System.Linq.Enumerable.ToArray<byte>(System.Linq.Enumerable.Take<byte>(buffer, 32));
-                byte[] array = System.Linq.Enumerable.ToArray<byte>(System.Linq.Enumerable.Skip<byte>(buffer, 32));
+                byte[] hash = buffer.Take(32).ToArray();
+                byte[] array = buffer.Skip(32).ToArray();
                 using (SHA256 sha = SHA256.Create())
                 {
                     byte[] hash2 = sha.ComputeHash(array);
@@ -250,13 +250,13 @@ namespace Galdelio.Activation.Client
                 sn = (string)Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\GALDELIO\\Active", "GaldelioSN", "");
                 if (sn.Length == 0)
                 {
-                    sn = pk = (string)null;
+                    sn = pk = null;
                     return false;
                 }
                 pk = (string)Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\GALDELIO\\Active", "GaldelioPK", "");
                 if (string.IsNullOrEmpty(pk))
                 {
-                    sn = pk = (string)null;
+                    sn = pk = null;
                     return false;
                 }
                 return true;
@@ -265,7 +265,7 @@ namespace Galdelio.Activation.Client
             {
                 if (ex.HResult == -2146233040)
                     throw ex;
-                sn = pk = (string)null;
+                sn = pk = null;
                 return false;
             }
         }
