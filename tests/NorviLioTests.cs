@@ -109,7 +109,7 @@ namespace Tests
         {
             string handed = null;
             Form_Scanner form = new Form_Scanner();
-            form.SetSetActiveKey += key => handed = key;
+            form.SetActiveKey += key => handed = key;
             form.Show();
             Focus(form);
 

@@ -14,7 +14,7 @@ namespace NorviLio {
         public const int SC_MOVE = 0xF010;
         public const int HTCAPTION = 0x0002;
 
-        public SetSetActiveKeyByBarcodeHandle SetActiveKey;
+        public SetActiveKeyByBarcodeHandle SetActiveKey;
         private CameraCaptureEnum.CameraInfoHandle[] Infos;
         private CameraCapture HCapture = null;
         private UInt32 InterfaceIndex = 0;

@@ -4,11 +4,11 @@ using System.Windows.Forms;
 namespace NorviLio
 {
     /// <summary>
-    /// 扫描枪输入窗口：等待扫描枪的一次扫码，把结果交给 SetSetActiveKey 后关闭。
+    /// 扫描枪输入窗口：等待扫描枪的一次扫码，把结果交给 SetActiveKey 后关闭。
     /// </summary>
     public partial class Form_Scanner : Form
     {
-        public SetSetActiveKeyByBarcodeHandle SetSetActiveKey;
+        public SetActiveKeyByBarcodeHandle SetActiveKey;
 
         private BarCodeHook BarCode = new BarCodeHook();
 
@@ -24,7 +24,7 @@ namespace NorviLio
             // Keys typed by hand are not a scan; the dialog keeps waiting.
             if (!barCode.IsValid)
                 return;
-            SetSetActiveKey(barCode.BarCode);
+            SetActiveKey(barCode.BarCode);
             this.Close();
         }
 

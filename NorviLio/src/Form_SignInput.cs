@@ -1308,7 +1308,7 @@ namespace NorviLio
         private void ToolStripMenuItem_scaner_Click(object sender, EventArgs e)
         {
             Form_Scanner frm = new Form_Scanner();
-            frm.SetSetActiveKey += this.SetActiveKeyByBarcode;
+            frm.SetActiveKey += this.SetActiveKeyByBarcode;
             frm.ShowDialog();
         }
 
