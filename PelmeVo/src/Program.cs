@@ -77,7 +77,7 @@ namespace PelmeVo
                     string strUrl = "";
                     // This maps the mode text to the stored mode code: normal is 0, vdi is 1 and
                     // batch is 2.
-                    uint uRetCode = uint.MaxValue;
+                    uint uMode = uint.MaxValue;
 
                     uint dwResult = 0;
 
@@ -125,22 +125,22 @@ namespace PelmeVo
                     // 验证模式
                     if (strMode.Equals("normal"))
                     {
-                        uRetCode = 0;
+                        uMode = 0;
                     }
                     else if (strMode.Equals("vdi"))
                     {
-                        uRetCode = 1;
+                        uMode = 1;
                     }
                     else
                     {
-                        uRetCode = 2;
+                        uMode = 2;
                     }
 
                     // 是否已经激活
                     if (ActiveStatus.IsSystemActived())
                     {
                         // 在Online或者VDI激活的情况下，可以切换状态
-                        if (GaldelioRegistry.GetActiveMode() == 3 || GaldelioRegistry.GetActiveMode() != uRetCode)
+                        if (GaldelioRegistry.GetActiveMode() == 3 || GaldelioRegistry.GetActiveMode() != uMode)
                         {
                             // Once the system is activated, the only allowed call re-applies the
                             // mode already stored; any other target mode, or a stored mode of 3
@@ -153,7 +153,7 @@ namespace PelmeVo
                     }
 
                     // VDI激活控制
-                    if (1 == uRetCode || 2 == uRetCode)
+                    if (1 == uMode || 2 == uMode)
                     {
                         // 判断操作系统是否已经足够
                         uint[] arOsVersion = ActiveStatus.GetOsVersion();
@@ -204,11 +204,11 @@ namespace PelmeVo
                     }
 
                     // 设置激活配置
-                    dwResult = GaldelioRegistry.SetActiveMode(uRetCode);
+                    dwResult = GaldelioRegistry.SetActiveMode(uMode);
                     if (0 == dwResult)
                     {
                         //写入1970/1/1 11:11:11明确表示允许激活
-                        if (1 == uRetCode || 2 == uRetCode)
+                        if (1 == uMode || 2 == uMode)
                         {
                             // This is skipped for normal mode, so a last-activation time already
                             // stored stays in place.
@@ -291,15 +291,15 @@ namespace PelmeVo
                         }
                         Console.WriteLine("Activation Server: " + strRs.ToLower());
 
-                        string strMode = GaldelioRegistry.GetOnlineActivationSkuId();
-                        if (null == strMode || strMode.Length == 0)
+                        string strEdition = GaldelioRegistry.GetOnlineActivationSkuId();
+                        if (null == strEdition || strEdition.Length == 0)
                         {
                             Console.ForegroundColor = ConsoleColor.Red;
                             Console.WriteLine("Error: Get keyholder edition failed.\n");
                             Console.ResetColor();
                             return;
                         }
-                        Console.WriteLine("Keyholder Edition: " + strMode.ToUpper());
+                        Console.WriteLine("Keyholder Edition: " + strEdition.ToUpper());
                     }
                     else if (1 == u)
                     {
@@ -321,15 +321,15 @@ namespace PelmeVo
                         }
                         Console.WriteLine("Activation Server: " + strRs.ToLower());
 
-                        string strMode = GaldelioRegistry.GetIntranetActivationSkuId();
-                        if (null == strMode || strMode.Length == 0)
+                        string strEdition = GaldelioRegistry.GetIntranetActivationSkuId();
+                        if (null == strEdition || strEdition.Length == 0)
                         {
                             Console.ForegroundColor = ConsoleColor.Red;
                             Console.WriteLine("Error: Get keyholder edition failed.\n");
                             Console.ResetColor();
                             return;
                         }
-                        Console.WriteLine("Keyholder Edition: " + strMode.ToUpper());
+                        Console.WriteLine("Keyholder Edition: " + strEdition.ToUpper());
                     }
                     else if (2 == u)
                     {
@@ -350,15 +350,15 @@ namespace PelmeVo
                         }
                         Console.WriteLine("Activation Server: " + strRs.ToLower());
 
-                        string strMode = GaldelioRegistry.GetIntranetActivationSkuId();
-                        if (null == strMode || strMode.Length == 0)
+                        string strEdition = GaldelioRegistry.GetIntranetActivationSkuId();
+                        if (null == strEdition || strEdition.Length == 0)
                         {
                             Console.ForegroundColor = ConsoleColor.Red;
                             Console.WriteLine("Error: Get keyholder edition failed.\n");
                             Console.ResetColor();
                             return;
                         }
-                        Console.WriteLine("Keyholder Edition: " + strMode.ToUpper());
+                        Console.WriteLine("Keyholder Edition: " + strEdition.ToUpper());
                     }
                     else if (3 == u)
                     {
