@@ -253,7 +253,7 @@ namespace Customization
             XCopy(tmpPath, @"C:\Recovery\" + UpdateContentPackageName + "\\");
 
             // The unmount comes after the copy, because xcopy reads from the mounted tree.
-            UnmoutWim(wimFile, tmpPath);
+            UnmountWim(wimFile, tmpPath);
 
             // restore diskpart.txt
             if (File.Exists("C:\\Windows.old\\Windows\\Panther\\GALDELIO\\diskpart.txt"))
@@ -280,23 +280,23 @@ namespace Customization
         }
 
 
-        private void UnmoutWim(string wimPath, string dst)
+        private void UnmountWim(string wimPath, string dst)
         {
-            bool umount = WIMUnmountImage(dst, wimPath, 1, false);
+            WIMUnmountImage(dst, wimPath, 1, false);
         }
 
         private void XCopy(string src, string dst)
         {
-            String inputSouce = "xcopy.exe";
+            String inputSource = "xcopy.exe";
             // /O /X keep ownership, ACL and audit settings. /E copies subfolders including empty
             // ones, /H includes hidden and system files, and /K keeps the read-only attribute.
             // Quoting allows spaces in either path.
             String inputArgs = "\"" + src + "\"" + " " + "\"" + dst + "\"" + "  /O /X /E /H /K";
 
             LOG logger = new LOG();
-            logger.WriteLog(inputSouce + " " + inputArgs);
+            logger.WriteLog(inputSource + " " + inputArgs);
 
-            RunCommand(inputSouce, inputArgs);
+            RunCommand(inputSource, inputArgs);
         }
 
 
@@ -314,7 +314,7 @@ namespace Customization
             string CsvFilePath = myFileOpe.MatchFile(curLoc, @".+Registry\.csv.*");
             myLog.WriteLog("reg csv loc is {0}", CsvFilePath);
             bool hasHeadLine = true;
-            bool firstFlage = true;
+            bool firstFlag = true;
             CsvOperation csv = null;
 
             if (Regex.IsMatch(CsvFilePath, @"\.csv\.en$"))
@@ -354,9 +354,9 @@ namespace Customization
                     //only two cases to skip: 
                     //1: the first line is CSV head lint  , or 
                     //2: Points to an empty line or continue to the end
-                    if (hasHeadLine & firstFlage)
+                    if (hasHeadLine & firstFlag)
                     {
-                        firstFlage = false;
+                        firstFlag = false;
                         continue;
                     }
 
@@ -415,13 +415,13 @@ namespace Customization
 
             //2, prepare csv operation
             bool hasHeadLine = true;
-            bool firstFlage = true;
+            bool firstFlag = true;
             CsvOperation csv = null;
 
             // Redirection is disabled before any System32 path is touched. The early return leaves
             // it unchanged because the disable call failed.
-            IntPtr IntPtr_OLD = IntPtr.Zero;
-            bool rv = Wow64DisableWow64FsRedirection(ref IntPtr_OLD);
+            IntPtr oldRedirection = IntPtr.Zero;
+            bool rv = Wow64DisableWow64FsRedirection(ref oldRedirection);
             if (!rv)
             {
                 WriteLog("FileTest:faild to change to system32");
@@ -459,9 +459,9 @@ namespace Customization
                     int ret = csv.GetNextLine(row);
                     if (ret == 1)
                     {
-                        if (hasHeadLine & firstFlage)
+                        if (hasHeadLine & firstFlag)
                         {
-                            firstFlage = false;
+                            firstFlag = false;
                             continue;
                         }
 
@@ -498,7 +498,7 @@ namespace Customization
             finally
             {
                 // Restores redirection for this thread, also when the loop throws.
-                Wow64RevertWow64FsRedirection(IntPtr_OLD);
+                Wow64RevertWow64FsRedirection(oldRedirection);
             }
         }
 
@@ -605,7 +605,7 @@ namespace Customization
             }
         }
 
-        private void RepleaceADML(string srcPath)
+        private void ReplaceADML(string srcPath)
         {
             if(Directory.Exists(srcPath))
             {
@@ -642,7 +642,7 @@ namespace Customization
         /// </summary>
         private void  TaskRemoveTempInstalledDirectory(string curLoc, string UpdateCPkgName)
         {
-            string logFilePath = System.Environment.ExpandEnvironmentVariables("%SystemDrive%") + @"\Users\Default\AppData\Local\Temp\";
+            string tempFolder = System.Environment.ExpandEnvironmentVariables("%SystemDrive%") + @"\Users\Default\AppData\Local\Temp\";
             // Task test to remove temp folder
             TaskDefinition td = TaskService.Instance.NewTask();
 
@@ -659,7 +659,7 @@ namespace Customization
             // add user customization action to the task
             //"Script$ is setup for compiled exe file: install package -> installer -> Custom action data -> Script"
             //The action item is compiled as "RemoveInstalledFiles.exe"
-            ExecAction exec1 = new ExecAction(logFilePath + @"RemoveInstalledFiles.exe", null, null);
+            ExecAction exec1 = new ExecAction(tempFolder + @"RemoveInstalledFiles.exe", null, null);
             string arguments = "\"" + curLoc + "\"";
 
             exec1.Arguments = arguments;  //provide folder path as the parameter
