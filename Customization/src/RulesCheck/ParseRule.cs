@@ -29,29 +29,29 @@ namespace Customization.RulesCheck
 
             // Matches are on qualified names, so the prefixes sdp, lar and bar must appear
             // literally. The same namespaces under other prefixes are ignored.
-            foreach (XmlNode Requirements in Root.ChildNodes)
+            foreach (XmlNode section in Root.ChildNodes)
             {
-                if (Requirements.Name == "sdp:IsInstallable")
+                if (section.Name == "sdp:IsInstallable")
                 {
                     // Go through all source items to check if they exist
-                    foreach (XmlNode IsInstallable in Requirements.ChildNodes)
+                    foreach (XmlNode group in section.ChildNodes)
                     {
                         // The first test is redundant, so only lar:And passes. A top-level Not or
                         // Or contributes nothing.
-                        if (IsInstallable.Name != "lar:Not" && IsInstallable.Name == "lar:And")
+                        if (group.Name != "lar:Not" && group.Name == "lar:And")
                         {
-                            foreach (XmlNode Elements in IsInstallable.ChildNodes)
+                            foreach (XmlNode item in group.ChildNodes)
                             {
-                                if (Elements.Name == "bar:FileExists")
+                                if (item.Name == "bar:FileExists")
                                 {
                                     FileExists aFile = new FileExists();
                                     // Attribute matches are case-sensitive. A missing Path leaves
                                     // path at its default, and the rule is still added.
-                                    foreach(XmlAttribute Attributes in Elements.Attributes)
+                                    foreach(XmlAttribute attribute in item.Attributes)
                                     {
-                                        if (Attributes.Name == "Path")
+                                        if (attribute.Name == "Path")
                                         {
-                                            aFile.path = Attributes.Value;
+                                            aFile.path = attribute.Value;
                                         }
                                     }
                                     // exist=true means the item must be present. The Not branch
@@ -59,140 +59,140 @@ namespace Customization.RulesCheck
                                     aFile.exist = true;
                                     fileList.Add(aFile);
                                 }
-                                else if (Elements.Name == "bar:WmiQuery")
+                                else if (item.Name == "bar:WmiQuery")
                                 {
                                     WmiQuery aWmi = new WmiQuery();
-                                    foreach (XmlAttribute Attributes in Elements.Attributes)
+                                    foreach (XmlAttribute attribute in item.Attributes)
                                     {
-                                        if (Attributes.Name == "Namespace")
+                                        if (attribute.Name == "Namespace")
                                         {
-                                            aWmi.wnamespace = Attributes.Value;
+                                            aWmi.wnamespace = attribute.Value;
                                         }
-                                        else if (Attributes.Name == "WqlQuery")
+                                        else if (attribute.Name == "WqlQuery")
                                         {
-                                            aWmi.wqlquery = Attributes.Value;
+                                            aWmi.wqlquery = attribute.Value;
                                         }
                                     }
                                     aWmi.expect = true;
                                     wmiList.Add(aWmi);
                                 }
-                                else if (Elements.Name == "bar:RegKeyExists")
+                                else if (item.Name == "bar:RegKeyExists")
                                 {
                                     RegKeyExists aRegKey = new RegKeyExists();
-                                    foreach (XmlAttribute Attributes in Elements.Attributes)
+                                    foreach (XmlAttribute attribute in item.Attributes)
                                     {
-                                        if (Attributes.Name == "Key")
+                                        if (attribute.Name == "Key")
                                         {
-                                            aRegKey.key = Attributes.Value;
+                                            aRegKey.key = attribute.Value;
                                         }
-                                        else if (Attributes.Name == "Subkey")
+                                        else if (attribute.Name == "Subkey")
                                         {
-                                            aRegKey.subkey = Attributes.Value;
+                                            aRegKey.subkey = attribute.Value;
                                         }
                                     }
                                     aRegKey.exist = true;
                                     regkeyList.Add(aRegKey);
                                 }
-                                else if (Elements.Name == "bar:RegValueExists")
+                                else if (item.Name == "bar:RegValueExists")
                                 {
                                     RegValueExists aRegValue = new RegValueExists();
-                                    foreach (XmlAttribute Attributes in Elements.Attributes)
+                                    foreach (XmlAttribute attribute in item.Attributes)
                                     {
-                                        if (Attributes.Name == "Key")
+                                        if (attribute.Name == "Key")
                                         {
-                                            aRegValue.key = Attributes.Value;
+                                            aRegValue.key = attribute.Value;
                                         }
-                                        else if (Attributes.Name == "Subkey")
+                                        else if (attribute.Name == "Subkey")
                                         {
-                                            aRegValue.subkey = Attributes.Value;
+                                            aRegValue.subkey = attribute.Value;
                                         }
-                                        else if (Attributes.Name == "Value")
+                                        else if (attribute.Name == "Value")
                                         {
-                                            aRegValue.value = Attributes.Value;
+                                            aRegValue.value = attribute.Value;
                                         }
-                                        else if (Attributes.Name == "Type")
+                                        else if (attribute.Name == "Type")
                                         {
-                                            aRegValue.type = Attributes.Value;
+                                            aRegValue.type = attribute.Value;
                                         }
                                     }
                                     aRegValue.exist = true;
                                     regvalueList.Add(aRegValue);
 
                                 }
-                                else if (Elements.Name == "lar:Not")
+                                else if (item.Name == "lar:Not")
                                 {
                                     // Only direct children of Not are read, and each is negated
                                     // alone. Not over several items is read as "none exist", not
                                     // "not all exist".
-                                    foreach (XmlNode But in Elements.ChildNodes)
+                                    foreach (XmlNode negated in item.ChildNodes)
                                     {
-                                        if (But.Name == "bar:FileExists")
+                                        if (negated.Name == "bar:FileExists")
                                         {
                                             FileExists aFile = new FileExists();
-                                            foreach (XmlAttribute Attributes in But.Attributes)
+                                            foreach (XmlAttribute attribute in negated.Attributes)
                                             {
-                                                if (Attributes.Name == "Path")
+                                                if (attribute.Name == "Path")
                                                 {
-                                                    aFile.path = Attributes.Value;
+                                                    aFile.path = attribute.Value;
                                                 }
                                             }
                                             aFile.exist = false;
                                             fileList.Add(aFile);
                                         }
-                                        else if (But.Name == "bar:WmiQuery")
+                                        else if (negated.Name == "bar:WmiQuery")
                                         {
                                             WmiQuery aWmi = new WmiQuery();
-                                            foreach (XmlAttribute Attributes in But.Attributes)
+                                            foreach (XmlAttribute attribute in negated.Attributes)
                                             {
-                                                if (Attributes.Name == "Namespace")
+                                                if (attribute.Name == "Namespace")
                                                 {
-                                                    aWmi.wnamespace = Attributes.Value;
+                                                    aWmi.wnamespace = attribute.Value;
                                                 }
-                                                else if (Attributes.Name == "WqlQuery")
+                                                else if (attribute.Name == "WqlQuery")
                                                 {
-                                                    aWmi.wqlquery = Attributes.Value;
+                                                    aWmi.wqlquery = attribute.Value;
                                                 }
                                             }
                                             aWmi.expect = false;
                                             wmiList.Add(aWmi);
                                         }
-                                        else if (But.Name == "bar:RegKeyExists")
+                                        else if (negated.Name == "bar:RegKeyExists")
                                         {
                                             RegKeyExists aRegKey = new RegKeyExists();
-                                            foreach (XmlAttribute Attributes in But.Attributes)
+                                            foreach (XmlAttribute attribute in negated.Attributes)
                                             {
-                                                if (Attributes.Name == "Key")
+                                                if (attribute.Name == "Key")
                                                 {
-                                                    aRegKey.key = Attributes.Value;
+                                                    aRegKey.key = attribute.Value;
                                                 }
-                                                else if (Attributes.Name == "Subkey")
+                                                else if (attribute.Name == "Subkey")
                                                 {
-                                                    aRegKey.subkey = Attributes.Value;
+                                                    aRegKey.subkey = attribute.Value;
                                                 }
                                             }
                                             aRegKey.exist = false;
                                             regkeyList.Add(aRegKey);
                                         }
-                                        else if (But.Name == "bar:RegValueExists")
+                                        else if (negated.Name == "bar:RegValueExists")
                                         {
                                             RegValueExists aRegValue = new RegValueExists();
-                                            foreach (XmlAttribute Attributes in But.Attributes)
+                                            foreach (XmlAttribute attribute in negated.Attributes)
                                             {
-                                                if (Attributes.Name == "Key")
+                                                if (attribute.Name == "Key")
                                                 {
-                                                    aRegValue.key = Attributes.Value;
+                                                    aRegValue.key = attribute.Value;
                                                 }
-                                                else if (Attributes.Name == "Subkey")
+                                                else if (attribute.Name == "Subkey")
                                                 {
-                                                    aRegValue.subkey = Attributes.Value;
+                                                    aRegValue.subkey = attribute.Value;
                                                 }
-                                                else if (Attributes.Name == "Value")
+                                                else if (attribute.Name == "Value")
                                                 {
-                                                    aRegValue.value = Attributes.Value;
+                                                    aRegValue.value = attribute.Value;
                                                 }
-                                                else if (Attributes.Name == "Type")
+                                                else if (attribute.Name == "Type")
                                                 {
-                                                    aRegValue.type = Attributes.Value;
+                                                    aRegValue.type = attribute.Value;
                                                 }
                                             }
                                             aRegValue.exist = false;

@@ -27,7 +27,7 @@ namespace Customization.RulesCheck
         {
             this.CheckRet = set;
         }
-        public void SetChekcResultMsg(String msg)
+        public void SetCheckResultMsg(String msg)
         {
             this.CheckMsg = msg;
         }
@@ -124,9 +124,9 @@ namespace Customization.RulesCheck
             // The subkey must contain a backslash. The part before the last one is the parent that
             // gets listed, and the part after it is the name looked for. For example, "A\B\C"
             // lists "A\B" and searches for "C".
-            int Line = this.regKeyExists.subkey.LastIndexOf("\\");
-            string exKey = this.regKeyExists.subkey.Substring(0, Line);
-            string KeyName = this.regKeyExists.subkey.Substring(Line + 1);
+            int lastSlash = this.regKeyExists.subkey.LastIndexOf("\\");
+            string exKey = this.regKeyExists.subkey.Substring(0, lastSlash);
+            string KeyName = this.regKeyExists.subkey.Substring(lastSlash + 1);
 
             // The helper writes the parent's subkey names into this 5000-character buffer as a
             // comma-separated list, which ParseResultStr then splits.
@@ -210,13 +210,13 @@ namespace Customization.RulesCheck
                 IEnumerable<CimInstance> result = session.QueryInstances(this.wmiQuery.wnamespace, "WQL", this.wmiQuery.wqlquery);
                 // Counting runs the query and enumerates every result. Only whether any instance came
                 // back matters.
-                count = Enumerable.Count<CimInstance>(result);
+                count = result.Count();
             }
             // Passes when "has results" equals expect, so expect false passes on an empty result.
             this.SetCheckResult((count > 0) == this.wmiQuery.expect);
             if (!this.GetCheckResult())
             {
-                this.SetChekcResultMsg(this.wmiQuery.wqlquery + " does not meet the requirement!");
+                this.SetCheckResultMsg(this.wmiQuery.wqlquery + " does not meet the requirement!");
             }
         }
     }
