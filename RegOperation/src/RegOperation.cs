@@ -25,14 +25,11 @@ namespace RegOperation
 
         public void SetRegProperty(String Root, String Subkey, String property, string value, String type)
         {
-            bool is64 = Environment.Is64BitOperatingSystem;
-            bool is64Process = Environment.Is64BitProcess;
-
             if (type == "REG_SZ")
             {
                 // The length passed is the character count of value, not a byte count and not
                 // counting a terminator.
-                bool ret1 = UpdateStringValueWithPriviledge(Root, Subkey, property, value, value.Length);
+                UpdateStringValueWithPriviledge(Root, Subkey, property, value, value.Length);
                 return;
             }
             if (type == "REG_DWORD")
@@ -108,9 +105,6 @@ namespace RegOperation
 
          public void RemoveRegKey(string Root, String Subkey)
         {
-            bool is64 = Environment.Is64BitOperatingSystem;
-            bool is64Process = Environment.Is64BitProcess;
-
             String subToRemove = "";
             String[] Subkey_names = Subkey.Split('\\');
 
@@ -207,19 +201,17 @@ namespace RegOperation
                 RegistryInterop.TOKEN_PRIVILEGES structure2 = new RegistryInterop.TOKEN_PRIVILEGES();
                 RegistryInterop.LUID lpLuid1 = new RegistryInterop.LUID();
                 RegistryInterop.LUID lpLuid2 = new RegistryInterop.LUID();
-                LookupPrivilegeValue((string)null, "SeRestorePrivilege", ref lpLuid1);
+                LookupPrivilegeValue(null, SE_RESTORE_NAME, ref lpLuid1);
                 structure1.PrivilegeCount = 1;
-                // 2 matches SE_PRIVILEGE_ENABLED, so the looked-up privilege is switched on rather
-                // than removed.
-                structure1.Attributes = 2;
+                // The looked-up privilege is switched on rather than removed.
+                structure1.Attributes = SE_PRIVILEGE_ENABLED;
                 structure1.Luid = lpLuid1;
-                LookupPrivilegeValue((string)null, "SeBackupPrivilege", ref lpLuid2);
+                LookupPrivilegeValue(null, SE_BACKUP_NAME, ref lpLuid2);
                 structure2.PrivilegeCount = 1;
-                structure2.Attributes = 2;
+                structure2.Attributes = SE_PRIVILEGE_ENABLED;
                 structure2.Luid = lpLuid2;
-                // 32 | 8 is TOKEN_ADJUST_PRIVILEGES | TOKEN_QUERY as declared above, which is the
-                // access needed to change the token's privileges.
-                OpenProcessToken(GetCurrentProcess(), 32 | 8, ref tokenhandle);
+                // The access needed to change the token's privileges.
+                OpenProcessToken(GetCurrentProcess(), TOKEN_ADJUST_PRIVILEGES | TOKEN_QUERY, ref tokenhandle);
                 // Restore and backup are enabled one at a time, each with its own single-entry
                 // structure, so PrivilegeCount stays 1 for both calls.
                 int ret1 = AdjustTokenPrivileges(tokenhandle, 0, ref structure1, 1024, 0, 0);
