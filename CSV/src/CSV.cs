@@ -52,7 +52,7 @@ namespace CSV
         private string filePath;  // csv文件的绝对路径
         private int curLineNum; // 读到的文件当前行数
         private Stream istream;
-        private char delimeter;
+        private char delimiter;
         private StreamReader sreader;
 
         public CsvOperation(string fPath, bool isheadexist, char deli = ',')
@@ -61,7 +61,7 @@ namespace CSV
             filePath = fPath;
             istream = new FileStream(filePath, FileMode.Open, FileAccess.Read);
             curLineNum = 0;
-            delimeter = deli;
+            delimiter = deli;
             sreader = new StreamReader(istream, Encoding.UTF8);
 
 
@@ -72,7 +72,7 @@ namespace CSV
             isHeadExist = isheadexist;
             istream = stream;
             curLineNum = 0;
-            delimeter = deli;
+            delimiter = deli;
             sreader = new StreamReader(istream, Encoding.UTF8);
 
 
@@ -100,8 +100,8 @@ namespace CSV
             bool inquote = false;  // 是否处于引号中
             int elemLen = 0;
             int j = 0;
-            bool setflag = false;
-            bool isendInquote = false;
+            bool lastIsQuote = false;
+            bool isEnd = false;
             bool skipQuote = false;
             int ch;
             // 存储单个元素的字符串构造器
@@ -113,8 +113,8 @@ namespace CSV
             while (true)
             {
                 ch = sreader.Read();
-                isendInquote = sreader.EndOfStream;
-                if (isendInquote)
+                isEnd = sreader.EndOfStream;
+                if (isEnd)
                 {
                     // Once the reader hits end of stream while a row already holds fields, or on a
                     // last character that is not a line end, the base stream is seeked to one byte
@@ -123,12 +123,12 @@ namespace CSV
                     if (isFirst && (csvRow.GetElemsNum() > 0 || (ch != '\n' && ch != -1)))
                     {
                         sreader.BaseStream.Seek(-1, SeekOrigin.End);
-                        isendInquote = sreader.EndOfStream;
+                        isEnd = sreader.EndOfStream;
                         isFirst = false;
                     }
                     // If nothing has been collected for the field or the row at end of stream, the
                     // row is cleared and 0 is returned. Callers treat 0 as "no more rows".
-                    if (isendInquote && elemLen == 0 && csvRow.GetElemsNum() == 0)
+                    if (isEnd && elemLen == 0 && csvRow.GetElemsNum() == 0)
                     {
                         csvRow.Clear();
                         return 0;
@@ -136,10 +136,10 @@ namespace CSV
                 }
                 // A quote seen as the first character of a field, with no quote just before it,
                 // opens a quoted field and is not stored.
-                if (ch == '"' && elemLen == 0 && !setflag)
+                if (ch == '"' && elemLen == 0 && !lastIsQuote)
                 {
                     inquote = true;
-                    setflag = true;
+                    lastIsQuote = true;
                     continue;
                 }
                 else
@@ -173,11 +173,11 @@ namespace CSV
                     }
                     // At end of stream the current field is pushed and the row ends, whatever the
                     // last character was.
-                    if (isendInquote)
+                    if (isEnd)
                     {
                         // When the previous character was a quote, the closing quote has already
                         // been appended to sb, so it is trimmed off here.
-                        if (setflag)
+                        if (lastIsQuote)
                             sb.Length -= 1;
                         csvRow.Add(sb);
                         sb = new StringBuilder();
@@ -187,7 +187,7 @@ namespace CSV
                     }
                     if (ch == '\n' && !inquote)
                     {
-                        if (setflag)
+                        if (lastIsQuote)
                             sb.Length -= 1;
                         csvRow.Add(sb);
                         sb = new StringBuilder();
@@ -195,9 +195,9 @@ namespace CSV
                         curLineNum++;
                         return 1;
                     }
-                    if (ch == delimeter && !inquote)
+                    if (ch == delimiter && !inquote)
                     {
-                        if (setflag)
+                        if (lastIsQuote)
                             sb.Length -= 1;
                         csvRow.Add(sb);
                         sb = new StringBuilder();
@@ -212,12 +212,12 @@ namespace CSV
                         sb.Append((char)ch);
                         elemLen += 1;
                     }
-                    // setflag records whether this character was a quote. The next delimiter or
+                    // lastIsQuote records whether this character was a quote. The next delimiter or
                     // line end uses it to trim a closing quote.
                     if (ch == '"')
-                        setflag = true;
+                        lastIsQuote = true;
                     else
-                        setflag = false;
+                        lastIsQuote = false;
                 }
             }
         }
@@ -228,12 +228,12 @@ namespace CSV
             // The current position is saved and restored so that counting lines does not move the
             // read position of the base stream. The count reads through a reader of its own, so the
             // buffer of the row reader is left as it is.
-            long ch = sreader.BaseStream.Position;
+            long position = sreader.BaseStream.Position;
             sreader.BaseStream.Seek(0, SeekOrigin.Begin);
             string str;
             str = new StreamReader(istream, Encoding.UTF8, true, 1024, true).ReadToEnd();
             int con = istream.Length == 0 ? 0 : 1;
-            sreader.BaseStream.Seek(ch, SeekOrigin.Begin);
+            sreader.BaseStream.Seek(position, SeekOrigin.Begin);
 
 
             if (con != 0)
@@ -263,7 +263,7 @@ namespace CSV
     #region 注册表批量操作相关 
     public class RegCsvOper
     {
-        private string value;
+        private string keyPath;
         private string type;
         private string curData;
         private string preData;
@@ -273,8 +273,7 @@ namespace CSV
         /// </summary>
         public RegCsvOper(CsvRow csvRow)
         {
-            int len = csvRow.GetElemsNum();
-            value = csvRow.GetElem(0).ToString();
+            keyPath = csvRow.GetElem(0).ToString();
             type = csvRow.GetElem(1).ToString();
             curData = csvRow.GetElem(2).ToString();
             preData = csvRow.GetElem(3).ToString();
@@ -282,22 +281,22 @@ namespace CSV
         }
         public string getRoot()
         {
-            // The root is the text before the first ':' in the value field.
-            string[] s = value.Split(':');
+            // The root is the text before the first ':' in the key path field.
+            string[] s = keyPath.Split(':');
             return s[0];
         }
         public string getsubKey()
         {
             // The subkey is the text between the first "\\" and the following '!'.
-            return GetValue(value, "\\\\", "!");
+            return GetValue(keyPath, "\\\\", "!");
         }
         public string getProperty()
         {
-            if (value.Length > 0)
+            if (keyPath.Length > 0)
             {
-                // The property is the text after the first '!'. A non-empty value with no '!'
+                // The property is the text after the first '!'. A non-empty key path with no '!'
                 // makes the index throw.
-                return value.Split('!')[1];
+                return keyPath.Split('!')[1];
             }
             return "";
         }
