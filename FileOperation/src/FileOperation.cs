@@ -128,10 +128,10 @@ namespace FileOperation
             String strExtension = Path.GetExtension(FilePath);
             if (File.Exists(FilePath))
             {
-                var deficator = "_new";
+                var suffix = "_new";
                 // For "app.dll" the temp name is "app_new.dll". The copy then lands beside the
                 // original in dstPath without touching it until the old file is gone.
-                string tempFileName = Path.GetFileNameWithoutExtension(TempFilePath) + deficator + strExtension;
+                string tempFileName = Path.GetFileNameWithoutExtension(TempFilePath) + suffix + strExtension;
                 String TempMovedFilePath = srcPath + "\\" + tempFileName;
                 // A name_new copy left by an earlier replace would make File.Move throw.
                 File.Delete(TempMovedFilePath);
