@@ -6,8 +6,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// J28 through the file helper stand-in. A folder and a file name are joined with a backslash,
-    /// which here is part of one file name in the working folder, as on the C# side.
+    /// FileOperation through the file helper stand-in. A folder and a file name are joined with a
+    /// backslash, which here is part of one file name in the working folder, as on the C# side.
     /// </summary>
     public class FileOperationTests : Sandbox
     {
@@ -72,7 +72,7 @@ namespace Tests
         }
     }
 
-    /// <summary>J22 to J25 through the registry helper and advapi32/kernel32 stand-ins, on Mono's store.</summary>
+    /// <summary>RegOperation through the registry helper and advapi32/kernel32 stand-ins, on Mono's store.</summary>
     public class RegOperationTests : Sandbox
     {
         readonly RegOperation.RegOperation ops = new RegOperation.RegOperation();
