@@ -212,8 +212,8 @@ namespace CSV
                         sb.Append((char)ch);
                         elemLen += 1;
                     }
-                    // lastIsQuote records whether this character was a quote. The next delimiter or
-                    // line end uses it to trim a closing quote.
+                    // lastIsQuote records whether this character was a quote. The next delimiter
+                    // or line end uses it to trim a closing quote.
                     if (ch == '"')
                         lastIsQuote = true;
                     else
